@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+public class RingCollisionHandler : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// Entry and exit must stay paired: ringcount drops here and rises again in OnTriggerExit.
+    /// </summary>
+    void OnTriggerEnter(Collider hit)
+    {
+        if (hit.gameObject.tag == "ring")
+        {
+            hit.GetComponent<Rigidbody>().mass = 0.8f;
+            GameManager.ringcount--;
+            // Colour match compares the first material name of the ring and the parent peg; each
+            // match adds 3 seconds.
+            if (hit.GetComponent<MeshRenderer>().materials[0].name.Equals(gameObject.transform.parent.GetComponent<MeshRenderer>().materials[0].name))
+            {
+                if (GameManager.isvibrate) { 
+                    Handheld.Vibrate();
+                }
+                GameManager.isanim = true;
+                GameManager.TimeLimit += 3f;
+            }
+        }
+    }
+
+    void OnTriggerExit(Collider hit)
+    {
+        if (hit.gameObject.tag == "ring")
+        {
+            // Drops back from the 0.8 mass given on entry.
+            hit.GetComponent<Rigidbody>().mass = 0.25f;
+            GameManager.ringcount++;
+        }
+    }
+}
