@@ -103,8 +103,8 @@ void Awake () {
         rings.text = ringcount.ToString(); 
 
      
-            // Ends the round once less than one second remains, before the display reaches zero.
-            if (TimeLimit < 1f && !isgameover)
+            // Ends the round once the time has run out.
+            if (TimeLimit <= 0f && !isgameover)
             {
                 isgameover = true;
             }
@@ -251,8 +251,8 @@ void Awake () {
     {
         Time.timeScale = 1f;
         GameOverP.SetActive(false);
-        // Only levels below 9 advance; from 9 or 10 this returns to the main menu.
-        if (mainmenu.CurrentLevel < 9)
+        // Levels below 10 advance; from 10 this returns to the main menu.
+        if (mainmenu.CurrentLevel < 10)
         {
             mainmenu.CurrentLevel++;
             SceneManager.LoadScene("gameplay");

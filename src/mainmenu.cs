@@ -34,7 +34,9 @@ public class mainmenu : MonoBehaviour
         loadingp.SetActive(false);
         levelselectionp.SetActive(false);
 
-        // A missing Sound key reads as 0, so sound starts paused until toggled.
+        // A first run starts with sound on, as in GameManager.Awake.
+        if (!PlayerPrefs.HasKey("Sound"))
+            PlayerPrefs.SetInt("Sound", 1);
         if (PlayerPrefs.GetInt("Sound") == 0)
             AudioListener.pause = true;
         else
