@@ -16,19 +16,19 @@ public static class Program
 
     public static void Main()
     {
-        Start();
-        Console.WriteLine(State());
+        Console.WriteLine(Start());
         string line;
         while (!Engine.Quit && (line = Console.ReadLine()) != null)
             Console.WriteLine(Run(line));
     }
 
-    public static void Start()
+    public static string Start()
     {
         Engine.Scenes["MainMenu"] = MainMenu;
         Engine.Scenes["gameplay"] = Gameplay;
         SceneManager.LoadScene("MainMenu");
         Engine.Frame(FrameSeconds);
+        return State();
     }
 
     /// <summary>Carries out one command, then one more frame (none after wait), and gives the state line.</summary>
@@ -61,7 +61,7 @@ public static class Program
                 Object(a[2] + "trigger").SendMessage(a[0] == "land" ? "OnTriggerEnter" : "OnTriggerExit", Object(a[1]).GetComponent<Collider>());
                 break;
             default:
-                Console.WriteLine("commands: tap NAME, hold NAME SECONDS, wait SECONDS, key escape, tilt X, land RING PEG, lift RING PEG");
+                Console.WriteLine("unknown command: " + line);
                 break;
         }
         Engine.Frame(FrameSeconds);
@@ -204,11 +204,10 @@ public static class Program
     /// <summary>The shown button of that name; null, and says so, when it is hidden or not interactable.</summary>
     static Button Shown(string name)
     {
-        var named = Engine.Objects.Where(o => o.name == name && o.GetComponent<Button>() != null).ToList();
-        var shown = named.FirstOrDefault(o => o.activeInHierarchy)?.GetComponent<Button>();
-        if (shown == null || !shown.interactable)
-            Console.WriteLine(name + (shown == null ? " is not shown" : " is not interactable") + ": not tapped");
-        return shown?.interactable == true ? shown : null;
+        var shown = Engine.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy && o.GetComponent<Button>() != null)?.GetComponent<Button>();
+        if (shown?.interactable == true) return shown;
+        Console.WriteLine(name + (shown == null ? " is not shown" : " is not interactable") + ": not tapped");
+        return null;
     }
 
     public static GameObject Object(string name) => Engine.Objects.First(o => o.name == name);

@@ -162,19 +162,15 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.GetValueOrDefault(name);
     }
 
     public static class Physics
     {
         public static Collider[] OverlapSphere(Vector3 position, float radius) => Engine.Objects
-            .Where(o => o.activeInHierarchy && o.GetComponent<Collider>() != null)
-            .Where(o =>
-            {
-                var p = o.transform.position;
-                return Math.Sqrt((p.x - position.x) * (p.x - position.x) + (p.y - position.y) * (p.y - position.y) + (p.z - position.z) * (p.z - position.z)) <= radius;
-            })
+            .Where(o => o.activeInHierarchy && o.GetComponent<Collider>() != null && Distance(o.transform.position, position) <= radius)
             .Select(o => o.GetComponent<Collider>()).ToArray();
+
+        static double Distance(Vector3 a, Vector3 b) => Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
     }
 
     public static class Time
