@@ -158,10 +158,10 @@ namespace UnityEngine
         public Material[] materials;
     }
 
+    /// <summary>Animation is not played here.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) => bools[name] = value;
+        public void SetBool(string name, bool value) { }
     }
 
     public static class Physics

@@ -99,6 +99,7 @@ public class GameTests : IDisposable
             Assert.Equal(7, Ring(n).force.x, 2);
             Assert.Equal(70, Ring(n).force.y, 2);
         }
+        Assert.Equal(-50 / 800f, Ring(1).torque.z, 4);
         Assert.Equal(0, Ring(5).force.y);
         Assert.Contains(Engine.Objects, o => o.name == "bubble(Clone)" && o.transform.position.x == -3);
         Assert.Contains("sound: pumped", output.ToString());
