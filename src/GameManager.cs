@@ -114,6 +114,12 @@ void Awake () {
             {
                 islevelup = true;
             }
+            else if (islevelup)
+            {
+                // A ring left its peg during the delay, so the level is not complete.
+                islevelup = false;
+                CancelInvoke("levelupF");
+            }
 
          
             if (TimeLimit >= 0)

@@ -1,9 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Collections.Generic;
 
 public class RingCollisionHandler : MonoBehaviour
 {
+    // Rings that have had this peg's time bonus.
+    HashSet<Collider> timed = new HashSet<Collider>();
 
     // Use this for initialization
     void Start()
@@ -26,15 +29,16 @@ public class RingCollisionHandler : MonoBehaviour
         {
             hit.GetComponent<Rigidbody>().mass = 0.8f;
             GameManager.ringcount--;
-            // Colour match compares the first material name of the ring and the parent peg; each
-            // match adds 3 seconds.
+            // Colour match compares the first material name of the ring and the parent peg; a ring's
+            // first match on this peg adds 3 seconds.
             if (hit.GetComponent<MeshRenderer>().materials[0].name.Equals(gameObject.transform.parent.GetComponent<MeshRenderer>().materials[0].name))
             {
                 if (GameManager.isvibrate) { 
                     Handheld.Vibrate();
                 }
                 GameManager.isanim = true;
-                GameManager.TimeLimit += 3f;
+                if (timed.Add(hit))
+                    GameManager.TimeLimit += 3f;
             }
         }
     }

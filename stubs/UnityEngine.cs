@@ -107,6 +107,7 @@ namespace UnityEngine
         internal bool started;
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((Engine.clock + time, this, methodName));
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.behaviour == this && i.method == methodName);
 
         internal void Call(string method, object value = null)
         {

@@ -87,6 +87,8 @@ public class GameTests : IDisposable
         Assert.Equal(time + 3 - 2 / 60f, GameManager.TimeLimit, 3);
         Assert.Contains(" rings=3 ", Play("lift ring6 peg1"));
         Assert.Equal(0.25f, Ring(6).mass);
+        Play("lift ring1 peg1", "land ring1 peg1");
+        Assert.Equal(time + 3 - 5 / 60f, GameManager.TimeLimit, 3);
     }
 
     [Fact]
@@ -124,7 +126,8 @@ public class GameTests : IDisposable
     public void ALevelCompletesAndOpensTheNextOne()
     {
         Level(1);
-        Assert.StartsWith("gameplay panels=gameplay ", Play("land ring1 peg1", "land ring2 peg1", "land ring3 peg1", "land ring4 peg2", "wait 1.9"));
+        Assert.StartsWith("gameplay panels=gameplay ", Play("land ring1 peg1", "land ring2 peg1", "land ring3 peg1", "land ring4 peg2", "lift ring4 peg2", "wait 2.1"));
+        Assert.StartsWith("gameplay panels=gameplay ", Play("land ring4 peg2", "wait 1.9"));
         Assert.StartsWith("gameplay panels=levelup ", Play("wait 0.2"));
         Assert.Equal(2, PlayerPrefs.GetInt("LevelCompletedPP"));
         Assert.Contains(" open=1,2 ", Play("tap menu", "tap start"));
